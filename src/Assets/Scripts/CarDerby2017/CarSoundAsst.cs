@@ -1,0 +1,21 @@
+using UnityEngine;
+
+namespace CarDerby2017
+{
+    public class CarSoundAsst : MonoBehaviour
+    {
+        private VehicleControl vehicleControl;
+        void Start()
+        {
+            this.vehicleControl = this.GetComponent<VehicleControl>();
+        }
+        void Update()
+        {
+            bool flag = !(ManagerOperations.instance.isDemoScene || ManagerOperations.instance.gamePaused);
+
+            flag = flag && ManagerOperations.instance.levelPlaying;
+
+            this.vehicleControl.carSounds.IdleEngine.gameObject.transform.parent.gameObject.SetActive(flag);
+        }
+    }
+}
