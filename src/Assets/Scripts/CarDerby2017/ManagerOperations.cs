@@ -74,6 +74,8 @@ namespace CarDerby2017
                 this.Map.SetActive(false);
                 this.HUD.SetActive(false);
                 this.CNCControls.SetActive(false);
+                float health = this.personAccounts.player && this.personAccounts.player.carStatus != null ? this.personAccounts.player.carStatus.carHealth.GetHealthRatio() : 0.0f;
+                UserPrefs.starsAgainstLevel[UserPrefs.currentLevel - 1] = health > 2.0f / 3.0f ? 3 : health > 1.0f / 3.0f ? 2 : 1;
                 SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.LEVELSUCCESSSOUND, GameManager.GameState.LEVELCOMPLETE);
                 this.levelPlaying = false;
                 this.SeizeGame();

@@ -88,8 +88,7 @@ public class LevelCompleteMenuLocalize : MonoBehaviour
 			} else {
 
 				if (UserPrefs.currentEpisode < 3) {
-					UserPrefs.currentEpisode = UserPrefs.currentEpisode + 1;
-					UserPrefs.episodeUnlockArray [UserPrefs.currentEpisode - 1] = true;
+					UserPrefs.episodeUnlockArray [UserPrefs.currentEpisode] = true;
 					UserPrefs.isNewEpisodeUnlocked = true;
 					UserPrefs.unlockedEpisodeNumber = UserPrefs.currentEpisode + 1;
 				}

@@ -5,7 +5,7 @@ using UnityEngine;
 public class LevelBuyCoinListener : MonoBehaviour
 {
 
-	int[] productIdentifiersAmount = new int[]{ 
+	public static int[] productIdentifiersAmount = new int[]{ 
 		120000,
 		50000,
 		20000,
@@ -13,7 +13,7 @@ public class LevelBuyCoinListener : MonoBehaviour
 		3000
 	};
 	
-	string[] productIdentifiers = new string[]{ 
+	public static string[] productIdentifiers = new string[]{ 
 		"com.brilaro.car.destruction.league.120000coins",
 		"com.brilaro.car.destruction.league.50000coins",
 		"com.brilaro.car.destruction.league.20000coins",

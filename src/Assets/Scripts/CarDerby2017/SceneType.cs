@@ -1,0 +1,7 @@
+namespace CarDerby2017
+{
+    public enum SceneType
+    {
+        CarDerby
+    }
+}
