@@ -66,6 +66,9 @@ namespace Example
                 case "hit":
                     Host.Collide(Body(words[1]), Body(words[2]), Number(words[3]));
                     break;
+                case "open":
+                    UnityEngine.Object.Instantiate(Resources.Load("MenusNew/" + words[1]) ?? throw new ArgumentException("no screen " + words[1]));
+                    break;
                 case "show":
                     return Show();
                 default:
@@ -81,29 +84,37 @@ namespace Example
         {
             GameObject target = Host.Objects.LastOrDefault(go => go.activeInHierarchy && (go.name == objectName || go.name == objectName + "(Clone)"));
             if (target == null) throw new ArgumentException("no active object " + objectName);
-            MethodInfo handler = target.GetComponents<MonoBehaviour>().Select(c => Handler(c.GetType(), method)).FirstOrDefault(m => m != null);
-            if (handler == null) throw new ArgumentException(objectName + " has no " + method);
-            ParameterInfo[] parameters = handler.GetParameters();
-            if (parameters.Length == 0) target.SendMessage(method);
-            else target.SendMessage(method, Argument(argument, parameters[0].ParameterType));
+            foreach (MethodInfo handler in target.GetComponents<MonoBehaviour>().SelectMany(c => Handlers(c.GetType(), method)))
+            {
+                ParameterInfo[] parameters = handler.GetParameters();
+                if (parameters.Length == 0)
+                {
+                    target.SendMessage(method);
+                    return;
+                }
+                object value = Argument(argument, parameters[0].ParameterType);
+                if (value != null || argument == null)
+                {
+                    target.SendMessage(method, value);
+                    return;
+                }
+            }
+            throw new ArgumentException(objectName + " has no " + method + (argument == null ? "" : " taking " + argument));
         }
 
-        static MethodInfo Handler(Type type, string method)
+        static IEnumerable<MethodInfo> Handlers(Type type, string method)
         {
             for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-            {
-                MethodInfo found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .FirstOrDefault(m => m.Name == method && m.GetParameters().Length <= 1);
-                if (found != null) return found;
-            }
-            return null;
+                foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (m.Name == method && m.GetParameters().Length <= 1) yield return m;
         }
 
+        // The argument as the handler takes it, or null when it cannot be.
         static object Argument(string text, Type type)
         {
             if (text == null) return type.IsValueType ? Activator.CreateInstance(type) : null;
+            if (type.IsEnum) return Enum.IsDefined(type, text) ? Enum.Parse(type, text) : null;
             if (type == typeof(string)) return text;
-            if (type.IsEnum) return Enum.Parse(type, text, true);
             if (type == typeof(Vector2))
             {
                 string[] xy = text.Split(',');

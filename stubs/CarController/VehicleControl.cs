@@ -1,6 +1,7 @@
 // Stand-in for the car controller asset (VehicleControl, CarDamage): a small working replacement.
-// setInputs drives the car: no wheels or physics, its speed follows throttle, brakes and power,
-// and a car that is not on its wheels, or kinematic, does not move.
+// setInputs drives the car: no wheels or physics, its speed follows throttle, brakes and power.
+// A car that is not on its wheels, or kinematic, does not move, nor one that pushes into the body it
+// crashed into while they touch.
 using System;
 using UnityEngine;
 
@@ -49,6 +50,13 @@ public class VehicleControl : MonoBehaviour
         else
         {
             speed = 0f;
+        }
+        Rigidbody other = body.contact;
+        if (other != null)
+        {
+            Vector3 toOther = other.transform.position - transform.position;
+            if (toOther.magnitude > 6f) body.contact = null;
+            else if (Vector3.Dot(transform.forward * speed, toOther) > 0f) speed = 0f;
         }
         body.velocity = transform.forward * speed;
         transform.position += body.velocity * dt;

@@ -62,7 +62,7 @@ namespace UnityEngine
                 bool engineType = t.Assembly == typeof(Object).Assembly && t.Namespace != null && t.Namespace.StartsWith("UnityEngine");
                 foreach (FieldInfo f in t.GetFields(Fields))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly || !(engineType || f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
+                    if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly || !(engineType || f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
                     f.SetValue(to, CopyValue(f.GetValue(from), map));
                 }
             }

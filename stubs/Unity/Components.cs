@@ -11,6 +11,8 @@ namespace UnityEngine
         public bool isKinematic;
         public bool useGravity = true;
         public float mass = 1f;
+        // The body it last crashed into: the two stay pressed together until they part.
+        [System.NonSerialized] internal Rigidbody contact;
     }
 
     public class Collider : Component

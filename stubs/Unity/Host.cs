@@ -53,21 +53,25 @@ namespace UnityEngine
 
         public static void Tilt(float x) { Input.acceleration = new Vector3(x, 0f, -1f); }
 
-        // The physics engine's report that a and b collided at that speed: each gets OnCollisionEnter,
-        // and the crash leaves both at rest.
+        // The physics engine's report that a and b collided at that speed: each gets OnCollisionEnter
+        // with the point where it was struck, and the crash leaves both at rest, pressed together.
         public static void Collide(GameObject a, GameObject b, float speed)
         {
-            Vector3 contact = (a.transform.position + b.transform.position) * 0.5f;
-            Vector3 direction = (b.transform.position - a.transform.position).normalized;
-            if (direction == Vector3.zero) direction = Vector3.forward;
-            Report(a, b, direction * speed, contact);
-            Report(b, a, direction * -speed, contact);
+            Vector3 between = b.transform.position - a.transform.position;
+            Vector3 direction = between == Vector3.zero ? Vector3.forward : between.normalized;
+            float reach = Mathf.Min(between.magnitude * 0.5f, 2.3f);
+            Report(a, b, direction * speed, a.transform.position + direction * reach);
+            Report(b, a, direction * -speed, b.transform.position - direction * reach);
         }
 
         static void Report(GameObject self, GameObject other, Vector3 relativeVelocity, Vector3 contact)
         {
             Rigidbody body = self.GetComponent<Rigidbody>();
-            if (body != null && !body.isKinematic) body.velocity = Vector3.zero;
+            if (body != null && !body.isKinematic)
+            {
+                body.velocity = Vector3.zero;
+                body.contact = other.GetComponent<Rigidbody>();
+            }
             Collision collision = new Collision { gameObject = other, relativeVelocity = relativeVelocity, contacts = new[] { new ContactPoint { point = contact } } };
             foreach (Component c in self.components.ToArray())
                 if (c is MonoBehaviour mb && mb.awoken && !mb.destroyed) Engine.Call(mb, "OnCollisionEnter", collision, true);

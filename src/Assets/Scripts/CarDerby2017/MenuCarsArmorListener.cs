@@ -8,6 +8,10 @@ namespace CarDerby2017
         public MenuCarsArmorListener()
         {
         }
+        void Start()
+        {
+            this.UpdateArmorOnDisplay();
+        }
         public void UpdateArmorOnDisplay()
         {
             this.guards[0].transform.parent.gameObject.SetActive(true);
