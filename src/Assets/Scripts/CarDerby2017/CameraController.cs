@@ -17,11 +17,17 @@ namespace CarDerby2017
         public float roundHeight = 12.0f;
         public float roundSpeed = 20.0f;
         private float roundAngle;
+        private Vector3 personViewDirection = Vector3.forward;
 
         public void ChangeCameraType(CameraType newCameraType, Transform newTarget)
         {
             this.cameraType = newCameraType;
             this.target = newTarget;
+            if (newTarget)
+            {
+                // Behind the person as it stands now; the view then keeps its direction while the person turns.
+                this.personViewDirection = Vector3.Scale(newTarget.forward, new Vector3(1.0f, 0.0f, 1.0f)).normalized;
+            }
         }
 
         // The level's opening view: round the arena.
@@ -35,10 +41,10 @@ namespace CarDerby2017
             switch (this.cameraType)
             {
                 case CameraType.FollowPerson:
-                    this.Follow(this.personDistance, this.personHeight);
+                    this.Follow(this.personViewDirection, this.personDistance, this.personHeight);
                     break;
                 case CameraType.FollowCar:
-                    this.Follow(this.carDistance, this.carHeight);
+                    this.Follow(this.target ? this.target.forward : Vector3.forward, this.carDistance, this.carHeight);
                     break;
                 case CameraType.GivingRoundView:
                     this.roundAngle += this.roundSpeed * Time.deltaTime;
@@ -49,11 +55,11 @@ namespace CarDerby2017
             }
         }
 
-        void Follow(float distance, float height)
+        void Follow(Vector3 viewDirection, float distance, float height)
         {
             if (this.target)
             {
-                this.transform.position = this.target.position - this.target.forward * distance + Vector3.up * height;
+                this.transform.position = this.target.position - viewDirection * distance + Vector3.up * height;
                 this.transform.LookAt(this.target.position);
             }
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using CarDestructionLeague;
 using UnityEngine;
 
@@ -48,6 +49,17 @@ public class GameManager : SingeltonBase<GameManager>
 
 	public static bool isShowTapDaq;
 
+	// The states that open a screen, and the screen's prefab in Resources.
+	private static readonly Dictionary<GameState, string> screens = new Dictionary<GameState, string> {
+		{ GameState.PAUSED, "MenusNew/Paused" },
+		{ GameState.LEVELCOMPLETE, "MenusNew/LevelComplete" },
+		{ GameState.CRASHED, "MenusNew/LevelCrash" },
+		{ GameState.LEVELFAILUPGRADEVEHICLE, "MenusNew/LevelFailUpgradeVehicle" },
+		{ GameState.TIMEOVER, "MenusNew/OutOfTime" },
+		{ GameState.LEVELSETTINGS, "MenusNew/LevelSettings" },
+		{ GameState.STORE, "MenusNew/Store" }
+	};
+
 	private GameState currentState = GameState.MAINMENU;
 	private GameState previousState = GameState.MAINMENU;
 	private GameObject popup;
@@ -88,28 +100,12 @@ public class GameManager : SingeltonBase<GameManager>
 		currentState = state;
 		UserPrefs.Save ();
 
+		string screen;
+		if (screens.TryGetValue (state, out screen)) {
+			OpenPopup (screen);
+			return;
+		}
 		switch (state) {
-		case GameState.PAUSED:
-			OpenPopup ("MenusNew/Paused");
-			break;
-		case GameState.LEVELCOMPLETE:
-			OpenPopup ("MenusNew/LevelComplete");
-			break;
-		case GameState.CRASHED:
-			OpenPopup ("MenusNew/LevelCrash");
-			break;
-		case GameState.LEVELFAILUPGRADEVEHICLE:
-			OpenPopup ("MenusNew/LevelFailUpgradeVehicle");
-			break;
-		case GameState.TIMEOVER:
-			OpenPopup ("MenusNew/OutOfTime");
-			break;
-		case GameState.LEVELSETTINGS:
-			OpenPopup ("MenusNew/LevelSettings");
-			break;
-		case GameState.STORE:
-			OpenPopup ("MenusNew/Store");
-			break;
 		case GameState.GAMEPLAY:
 			ClosePopup ();
 			break;
