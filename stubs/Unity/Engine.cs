@@ -297,8 +297,10 @@ namespace UnityEngine
                 if (mb.started && !mb.destroyed && mb.enabledSelf && mb.gameObject.activeInHierarchy) Call(mb, message, null, false);
         }
 
+        // A scene asked for during a frame comes up at the start of the next, as in Unity.
         internal static void Frame(float dt)
         {
+            if (pendingScene != null) LoadPendingScene();
             Time.frameCount++;
             Time.unscaledDeltaTime = dt;
             Time.unscaledTime += dt;
@@ -323,7 +325,6 @@ namespace UnityEngine
             Broadcast("LateUpdate");
             foreach (KeyValuePair<Object, float> d in destroys.ToArray())
                 if (d.Value <= Time.time + 1e-5f && destroys.Remove(d)) DestroyNow(d.Key);
-            if (pendingScene != null) LoadPendingScene();
         }
 
         static void LoadPendingScene()
@@ -332,12 +333,19 @@ namespace UnityEngine
             AsyncOperation operation = pendingOperation;
             pendingScene = null;
             pendingOperation = null;
-            foreach (GameObject go in objects.ToArray())
-                if (go.transform.parentTransform == null && !go.keptOnLoad) DestroyNow(go);
+            DestroyRoots(false);
             Application.loadedLevel = sceneOrder.IndexOf(scene);
             Application.loadedLevelName = scene;
             Build(scenes[scene]);
             if (operation != null) operation.isDone = true;
+        }
+
+        // The newest first, as the scene's objects are torn down.
+        static void DestroyRoots(bool kept)
+        {
+            GameObject[] leaving = objects.ToArray();
+            for (int i = leaving.Length - 1; i >= 0; i--)
+                if (leaving[i].transform.parentTransform == null && (kept || !leaving[i].keptOnLoad)) DestroyNow(leaving[i]);
         }
 
         internal static void Build(Action build)
@@ -353,8 +361,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             pendingScene = null;
-            foreach (GameObject go in objects.ToArray())
-                if (go.transform.parentTransform == null) DestroyNow(go);
+            DestroyRoots(true);
             objects.Clear();
             routines.Clear();
             invokes.Clear();

@@ -22,9 +22,8 @@ public class SoundManager : SingeltonBase<SoundManager>
 		vehicleStartSound = Load ("VehicleStart");
 		hornSound = Load ("Horn");
 		wiperSound = Load ("Wiper");
-		if (UserPrefs.isSound) {
-			music.Play ();
-		}
+		music.mute = !UserPrefs.isSound;
+		music.Play ();
 	}
 
 	private AudioSource NewSource (string sourceName)
