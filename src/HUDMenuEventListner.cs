@@ -870,6 +870,7 @@ public class HUDMenuEventListner : MonoBehaviour
 	public void ShowRespawnButton () {
 		if(respawnButtonEnabled ) return;
 		StopCoroutine(respawnButtonCoroutine);
+		respawnButtonCoroutine = RespawnButtonCoroutine ();
 		StartCoroutine(respawnButtonCoroutine);
 	}
 

@@ -19,7 +19,7 @@ namespace CarDerby2017
         {
             if (collision.gameObject.transform.root.gameObject.CompareTag("Car"))
             {
-                if (this.personController.personMode == PersonMode.Walk || this.personController.personMode == PersonMode.WalkTowardsCar)
+                if (this.personController.personMode == PersonMode.FreeWalk || this.personController.personMode == PersonMode.WalkTowardsCar)
                 {
                     float impactVelocity = collision.relativeVelocity.magnitude;
                     if (impactVelocity > 15.0f)
