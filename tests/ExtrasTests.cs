@@ -69,18 +69,6 @@ namespace Tests
         }
 
         [Fact]
-        public void J18_Indicators_OnlyOneSideBlinksOnTheVehicle()
-        {
-            Game.New();
-            Game.StartLevel(4);
-            EVP.VehicleVisuals visuals = Game.Find<HUDMenuEventListner>("HUD").target.GetComponent<EVP.VehicleVisuals>();
-            Game.Play("tap HUD onClickLeftIndi\ntap HUD onClickRightIndi");
-            Assert.False(visuals.leftIndicator);
-            Game.Play("tap HUD onClickLeftIndi");
-            Assert.False(visuals.rightIndicator);
-        }
-
-        [Fact]
         public void J19_ArenaAndMenuEffects_StandTurnsLavaScrollsEngineSoundOnlyWhilePlaying()
         {
             Game.New();

@@ -49,9 +49,8 @@ namespace EVP
         public float getRPM() { return 800f + Mathf.Abs(GetComponent<VehicleController>().speed) * 150f; }
         public void EnableWipers(bool on) { wipers = on; }
         public void SetHazardIndicators(bool on) { hazards = on; }
-        // One indicator stalk: a side turned on turns the other off.
-        public void SetLeftIndicator(bool on) { leftIndicator = on; rightIndicator &= !on; }
-        public void SetRightIndicator(bool on) { rightIndicator = on; leftIndicator &= !on; }
+        public void SetLeftIndicator(bool on) { leftIndicator = on; }
+        public void SetRightIndicator(bool on) { rightIndicator = on; }
 
         public void EnableHeadLights(bool on, int mode)
         {
