@@ -32,7 +32,7 @@ namespace UnityEngine
 
         static GameObject CopyTree(GameObject source, Transform parent, Dictionary<object, object> map)
         {
-            GameObject copy = new GameObject(source.name) { tag = source.tag, layer = source.layer, active = source.active };
+            GameObject copy = new GameObject(source.name) { tag = source.tag, active = source.active };
             map[source] = copy;
             map[source.transform] = copy.transform;
             copy.transform.localPos = source.transform.localPos;

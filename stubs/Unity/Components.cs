@@ -60,7 +60,6 @@ namespace UnityEngine
         }
 
         public void SetFloat(string propertyName, float value) { floats[propertyName] = value; }
-        public float GetFloat(string propertyName) { return floats.TryGetValue(propertyName, out float v) ? v : 0f; }
         public void SetTextureOffset(string propertyName, Vector2 offset) { offsets[propertyName] = offset; }
         public Vector2 GetTextureOffset(string propertyName) { return offsets.TryGetValue(propertyName, out Vector2 v) ? v : new Vector2(0, 0); }
     }
@@ -98,7 +97,6 @@ namespace UnityEngine
     {
         public bool isPlaying;
         public float emissionRate = 10f;
-        public int clearCount;
 
         public struct MinMaxCurve
         {
@@ -116,7 +114,7 @@ namespace UnityEngine
 
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
-        public void Clear() { clearCount++; }
+        public void Clear() { }
     }
 
     public class AudioClip : Object
@@ -148,7 +146,6 @@ namespace UnityEngine
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
 
         public void SetBool(string name, bool value) { bools[name] = value; }
-        public bool GetBool(string name) { return bools.TryGetValue(name, out bool v) && v; }
     }
 
     public class Canvas : Behaviour { }

@@ -303,7 +303,6 @@ namespace UnityEngine
             if (pendingScene != null) LoadPendingScene();
             Time.frameCount++;
             Time.unscaledDeltaTime = dt;
-            Time.unscaledTime += dt;
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;
             RunStarts();

@@ -65,7 +65,6 @@ namespace UnityEngine
         internal bool isAsset;
         internal bool keptOnLoad;
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
 
@@ -166,13 +165,6 @@ namespace UnityEngine
                 if (go.tag == tag && go.activeInHierarchy && !go.destroyed) return go;
             return null;
         }
-
-        public static GameObject Find(string name)
-        {
-            foreach (GameObject go in Engine.objects)
-                if (go.name == name && go.activeInHierarchy && !go.destroyed) return go;
-            return null;
-        }
     }
 
     public class Component : Object
@@ -231,17 +223,9 @@ namespace UnityEngine
 
         public void StopCoroutine(string methodName) { Engine.StopRoutines(this, r => r.methodName == methodName); }
 
-        public void StopCoroutine(Coroutine routine) { Engine.StopRoutines(this, r => r.handle == routine); }
-
         public void StopAllCoroutines() { Engine.StopRoutines(this, r => true); }
 
         public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.PendingInvoke { owner = this, method = methodName, due = Time.time + time }); }
-
-        public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
-
-        public bool IsInvoking(string methodName) { return Engine.invokes.Exists(i => i.owner == this && i.method == methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class Transform : Component, IEnumerable
