@@ -58,6 +58,12 @@ namespace Tests
 
         public static ManagerOperations Level { get { return ManagerOperations.instance; } }
 
+        public static CarStatus Car(int i) { return Level.carAccounts.cars[i]; }
+
+        public static PersonController Player { get { return Level.personAccounts.player; } }
+
+        public static CameraController Cam { get { return Find<CameraController>("Main Camera"); } }
+
         // From the menus into the chosen level, past its tutorial and the countdown.
         public static void StartLevel(int level, bool skipTutorial = true)
         {

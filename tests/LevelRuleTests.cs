@@ -3,14 +3,12 @@ using System.Linq;
 using CarDerby2017;
 using UnityEngine;
 using Xunit;
+using static Tests.Game;
 
 namespace Tests
 {
     public class LevelRuleTests
     {
-        static CarStatus Car(int i) { return Game.Level.carAccounts.cars[i]; }
-        static PersonController Player { get { return Game.Level.personAccounts.player; } }
-        static CameraController Cam { get { return Game.Find<CameraController>("Main Camera"); } }
         static bool Near(Vector3 expected, Vector3 actual) { return Vector3.Distance(expected, actual) < 0.01f; }
 
         static void Level(int level, string wait)

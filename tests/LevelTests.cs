@@ -2,15 +2,13 @@ using System.Linq;
 using CarDerby2017;
 using UnityEngine;
 using Xunit;
+using static Tests.Game;
 
 namespace Tests
 {
     public class LevelTests
     {
-        static CarStatus Car(int i) { return Game.Level.carAccounts.cars[i]; }
-        static PersonController Player { get { return Game.Level.personAccounts.player; } }
         static PersonController Enemy(int i) { return Game.Level.personAccounts.enemies[i].personController; }
-        static CameraController Cam { get { return Game.Find<CameraController>("Main Camera"); } }
         static float Dist(Component a, Component b)
         {
             Vector3 d = a.transform.position - b.transform.position;
