@@ -84,10 +84,10 @@ namespace Example
             return go;
         }
 
-        static GameObject Screen(string path, string name)
+        static GameObject Screen(string name)
         {
             GameObject screen = Obj(name);
-            Host.AddResource("MenusNew/" + path, screen);
+            Host.AddResource("MenusNew/" + name, screen);
             return screen;
         }
         #endregion
@@ -168,20 +168,20 @@ namespace Example
         // Every screen GameManager opens from Resources, and the popups of the game's other parts.
         static void BuildScreens()
         {
-            GameObject loading = Screen("Loading", "Loading");
+            GameObject loading = Screen("Loading");
             LoadingMenuEventListner loadingListener = loading.AddComponent<LoadingMenuEventListner>();
             loadingListener.spinner = Obj("Spinner", loading.transform);
             loadingListener.tapToStart = Obj("TapToStart", loading.transform, false);
             loadingListener.addMessage = Label("AdsMessage", loading.transform, "Remove ads in the store").gameObject;
 
-            GameObject paused = Screen("Paused", "Paused");
+            GameObject paused = Screen("Paused");
             PauseMenuEventListner pause = paused.AddComponent<PauseMenuEventListner>();
             pause.soundBtn = Toggle("Sound", paused.transform);
             pause.touchControl = Toggle("Touch", paused.transform);
             pause.steerControl = Toggle("Steer", paused.transform);
             pause.tiltControl = Toggle("Tilt", paused.transform);
 
-            GameObject complete = Screen("LevelComplete", "LevelComplete");
+            GameObject complete = Screen("LevelComplete");
             LevelCompleteMenuLocalize completeMenu = complete.AddComponent<LevelCompleteMenuLocalize>();
             completeMenu.levelCompleteCash = Label("LevelCompleteCash", complete.transform);
             completeMenu.healthBonusCash = Label("HealthBonusCash", complete.transform);
@@ -193,13 +193,13 @@ namespace Example
             completeMenu.Star2Filled = Obj("Star2", complete.transform);
             completeMenu.Star3Filled = Obj("Star3", complete.transform);
 
-            GameObject crash = Screen("LevelCrash", "LevelCrash");
+            GameObject crash = Screen("LevelCrash");
             crash.AddComponent<LevelCrashMenuLocalize>().penalties = Label("Penalties", crash.transform);
 
-            Screen("LevelFailUpgradeVehicle", "LevelFailUpgradeVehicle").AddComponent<LevelFailUpgradeVehicle>();
-            Screen("OutOfTime", "OutOfTime").AddComponent<OutOfTimeEventListner>();
+            Screen("LevelFailUpgradeVehicle").AddComponent<LevelFailUpgradeVehicle>();
+            Screen("OutOfTime").AddComponent<OutOfTimeEventListner>();
 
-            GameObject settings = Screen("LevelSettings", "LevelSettings");
+            GameObject settings = Screen("LevelSettings");
             LevelSettingsMenuEventListner settingsMenu = settings.AddComponent<LevelSettingsMenuEventListner>();
             settingsMenu.coinsLabel = Label("Coins", settings.transform);
             settingsMenu.soundBtn = Toggle("Sound", settings.transform);
@@ -210,27 +210,27 @@ namespace Example
             settingsMenu.med = Toggle("Medium", settings.transform);
             settingsMenu.low = Toggle("Low", settings.transform);
 
-            GameObject store = Screen("Store", "Store");
+            GameObject store = Screen("Store");
             StoreMenuEventListner storeMenu = store.AddComponent<StoreMenuEventListner>();
             storeMenu.coinslbl = Label("Coins", store.transform);
             storeMenu.arrayOfCoins = new CoinsDetail[5];
             for (int i = 0; i < 5; i++)
                 storeMenu.arrayOfCoins[i] = new CoinsDetail { PackageCoinslbl = Label("Package" + (i + 1) + "Coins", store.transform), packageAmountlbl = Label("Package" + (i + 1) + "Price", store.transform) };
 
-            GameObject result = Screen("IAPResult", "IAPResult");
+            GameObject result = Screen("IAPResult");
             result.AddComponent<IAPResultHandler>().msg = Label("Message", result.transform);
 
-            GameObject episode = Screen("NewEpisodeUnlocked", "NewEpisodeUnlocked");
+            GameObject episode = Screen("NewEpisodeUnlocked");
             episode.AddComponent<NewEpisodeUnlocked>().lblEpisodeName = Label("EpisodeName", episode.transform);
 
-            Screen("Background", "Background");
+            Screen("Background");
 
-            GameObject buyCoin = Screen("LevelBuyCoin", "LevelBuyCoin");
+            GameObject buyCoin = Screen("LevelBuyCoin");
             buyCoin.tag = "LevelBuyCoin";
             buyCoin.AddComponent<LevelBuyCoinListener>().msgLabel = Label("Message", buyCoin.transform, "Buy more coins?");
-            Screen("LevelOutOfCoins", "LevelOutOfCoins").AddComponent<LevelOutOfCoins>();
-            Screen("LevelEnjoy", "LevelEnjoy").AddComponent<LevelEnjoyMenuEventListner>();
-            Screen("NewVehicleUnlocked", "NewVehicleUnlocked").AddComponent<NewVehicleUnlockedListner>();
+            Screen("LevelOutOfCoins").AddComponent<LevelOutOfCoins>();
+            Screen("LevelEnjoy").AddComponent<LevelEnjoyMenuEventListner>();
+            Screen("NewVehicleUnlocked").AddComponent<NewVehicleUnlockedListner>();
         }
         #endregion
 

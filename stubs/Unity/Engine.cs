@@ -294,7 +294,7 @@ namespace UnityEngine
         static void Broadcast(string message)
         {
             foreach (MonoBehaviour mb in Running())
-                if (mb.started && !mb.destroyed && mb.enabledSelf && mb.gameObject.activeInHierarchy) Call(mb, message, null, false);
+                if (mb.started) Call(mb, message, null, false);
         }
 
         // A scene asked for during a frame comes up at the start of the next, as in Unity.
