@@ -63,9 +63,12 @@ namespace Tests
         {
             Game.New();
             UserPrefs.currentEpisode = 2;
+            UserPrefs.episodeUnlockArray[1] = true;
+            UserPrefs.unlockLevelsArrays[0] = 18;
             UserPrefs.unlockLevelsArrays[1] = 3;
             UserPrefs.currentLevel = 2;
             Game.Play("wait 0.1\ntap MainMenu Play\nwait 0.1");
+            Assert.NotNull(Game.Find("UnlockAll"));
             string[] sprites = { "played-up", "selected", "played-up", "lock-overlay", "lock-overlay", "lock-overlay", "lock-overlay", "lock-overlay" };
             for (int level = 1; level <= 8; level++)
             {

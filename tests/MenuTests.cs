@@ -111,12 +111,12 @@ namespace Tests
             Game.Play("tap LevelSelection RightPanel\nwait 1.5");
             Assert.Equal(new[] { true, false, false }, shown());
             Assert.Equal(0f, panels[0].transform.localPosition.x, 3);
-            Game.Play("tap LevelSelection UnlockAllLevels");
-            Assert.Equal(UNLOCKALLLEVELS, Game.State);
             Game.Play("tap LevelSelection Shop\nwait 0.1");
             Assert.NotNull(Game.Find("Store"));
             Game.Play("tap Store BackBtn\nwait 0.1");
-            Assert.Equal((UNLOCKALLLEVELS, false), (Game.State, Game.Find("Store") != null));
+            Assert.Equal((MAINMENU, false, true), (Game.State, Game.Find("Store") != null, Game.Find("LevelSelection") != null));
+            Game.Play("tap LevelSelection UnlockAllLevels");
+            Assert.Equal(UNLOCKALLLEVELS, Game.State);
             Game.Play("tap LevelSelection Back");
             Assert.Equal((true, false), (Game.Find("MainMenu") != null, Game.Find("LevelSelection") != null));
             Game.Play("tap MainMenu Play\nwait 0.1\ntap 3 OnClick\nwait 1");

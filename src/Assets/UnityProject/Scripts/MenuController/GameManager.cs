@@ -142,10 +142,6 @@ public class GameManager : SingeltonBase<GameManager>
 	private IEnumerator ShowMainMenu ()
 	{
 		yield return null;
-		MenuManager menuManager = FindObjectOfType<MenuManager> ();
-		if (menuManager) {
-			menuManager.ShowMenu (0);
-		}
 		if (UserPrefs.isNewEpisodeUnlocked) {
 			UserPrefs.isNewEpisodeUnlocked = false;
 			UserPrefs.Save ();

@@ -26,11 +26,11 @@ public class LevelSelectionMenuManager : MonoBehaviour
 	
 	public void RefreshStatus(){
 		
-		if(UserPrefs.unlockLevelsArrays[0]==18){
+		if(UserPrefs.unlockLevelsArrays[UserPrefs.currentEpisode-1]==18){
 			unlockAllBtn.SetActive(false);
 		}
 		
-		int panelID=(UserPrefs.unlockLevelsArrays[0]-1)/levelsPerPanel;
+		int panelID=(UserPrefs.unlockLevelsArrays[UserPrefs.currentEpisode-1]-1)/levelsPerPanel;
 		currentPanel=panelID;
 		for(int i=0;i<panels.Length;i++){
 			if(i==panelID){
