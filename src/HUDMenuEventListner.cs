@@ -228,6 +228,8 @@ public class HUDMenuEventListner : MonoBehaviour
 		case 1:
 			if (Input.acceleration.x * 2.0f < -0.4f || Input.acceleration.x * 2.0f > 0.4f) {
 				steerPressedTime = Input.acceleration.x * 1.5f;
+			} else {
+				steerPressedTime = 0;
 			}
 			break;
 		case 2:

@@ -54,6 +54,8 @@ namespace Tests
             Game.Play("tap HUD onClickPauseButton\nwait 0.1\ntap Paused ChangeControlToTilt\ntap Paused onClickResume\nwait 0.1\ntilt -0.5");
             Assert.Null(Game.Find("SteeringWheel"));
             Assert.True(Turn() < -5f);
+            Game.Play("tilt 0");
+            Assert.Equal(0f, Turn(), 1);
             Game.NoErrors();
         }
 

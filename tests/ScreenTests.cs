@@ -69,7 +69,9 @@ namespace Tests
             CarStatus car = Game.Level.carAccounts.cars[0];
             Assert.True(car.IsAlive() && car.occupied && car.occupyingPersonStatus.isPlayer);
             Assert.Equal(car.carHealth.maxHealth, car.carHealth.currHealth);
-            Game.Play("hit car0 car2 300\nwait 2");
+            Assert.False(Game.Level.carAccounts.cars[2].IsAlive());
+            car.carController.transform.position = new Vector3(0f, -20f, 0f);
+            Game.Play("wait 2");
             Assert.Equal((CRASHED, "12", false), (Game.State, Game.Label("Penalties"), Game.Find("HUD") != null));
             Game.Play("tap LevelCrash bttnRetry\nwait 1.5");
             Assert.Equal((GAMEPLAY, true), (Game.State, Game.Find("TutorialPanel") != null));

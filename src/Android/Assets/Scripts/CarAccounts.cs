@@ -38,6 +38,7 @@ namespace CarDerby2017
             for (int i = 0; i < cars.Length; i++) {
                 if (!cars[i].IsAlive()) {
                     cars[i] = new CarStatus(i, SpawnNewCar(carSpawningTransforms[0], UserPrefs.currentVehicle - 1, true));
+                    return;
                 }
             }
         }
