@@ -69,7 +69,7 @@ namespace Tests
             CarStatus car = Game.Level.carAccounts.cars[0];
             Assert.True(car.IsAlive() && car.occupied && car.occupyingPersonStatus.isPlayer);
             Assert.Equal(car.carHealth.maxHealth, car.carHealth.currHealth);
-            Assert.False(Game.Level.carAccounts.cars[2].IsAlive());
+            Assert.False(Game.Car(2).IsAlive());
             car.carController.transform.position = new Vector3(0f, -20f, 0f);
             Game.Play("wait 2");
             Assert.Equal((CRASHED, "12", false), (Game.State, Game.Label("Penalties"), Game.Find("HUD") != null));
