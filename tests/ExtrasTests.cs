@@ -79,7 +79,7 @@ namespace Tests
 
             Game.StartLevel(4);
             Material lava = Game.Find<MeshRenderer>("Lava").material;
-            GameObject sounds = Game.Level.carAccounts.cars[1].carController.transform.Find("Sounds").gameObject;
+            GameObject sounds = Game.Car(1).carController.transform.Find("Sounds").gameObject;
             float scrolled = lava.GetTextureOffset("_Splat1").y;
             Game.Play("wait 1");
             Assert.Equal(0.5f, lava.GetTextureOffset("_Splat1").y - scrolled, 2);

@@ -66,7 +66,7 @@ namespace Tests
             Assert.Equal((GAMEPLAY, REVIVE), (Game.State, Manager.GetPreviousGameState()));
             Game.Play("wait 2");
             Assert.Equal((false, true), (Game.Find("LevelCrash") != null, Game.Find("HUD") != null));
-            CarStatus car = Game.Level.carAccounts.cars[0];
+            CarStatus car = Game.Car(0);
             Assert.True(car.IsAlive() && car.occupied && car.occupyingPersonStatus.isPlayer);
             Assert.Equal(car.carHealth.maxHealth, car.carHealth.currHealth);
             Assert.False(Game.Car(2).IsAlive());
