@@ -9,7 +9,7 @@ namespace Tests
         static string Sound(AudioSource source) { return source.lastPlayed.name; }
 
         [Fact]
-        public void J18_HudExtras_TimerGaugesSwitchesAndXpMessages()
+        public void HudExtras_TimerGaugesSwitchesAndXpMessages()
         {
             Game.New();
             Game.StartLevel(4);
@@ -69,7 +69,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J19_ArenaAndMenuEffects_StandTurnsLavaScrollsEngineSoundOnlyWhilePlaying()
+        public void ArenaAndMenuEffects_StandTurnsLavaScrollsEngineSoundOnlyWhilePlaying()
         {
             Game.New();
             Transform stand = Game.Find("CarStand").transform;

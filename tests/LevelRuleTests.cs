@@ -30,7 +30,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J6_OnFoot_StickSidewaysWalksThePlayerSideways()
+        public void OnFoot_StickSidewaysWalksThePlayerSideways()
         {
             Level(2, "wait 4");
             Vector3 start = Player.transform.position;
@@ -39,7 +39,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J7_Driving_SteeringWheelAndTiltTurnTheCar()
+        public void Driving_SteeringWheelAndTiltTurnTheCar()
         {
             Game.New();
             UserPrefs.accelerometerFactor = 0;
@@ -60,7 +60,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J7_Stuck_RespawnButtonShowsForTwoSecondsEachTimeTheCarIsStuck()
+        public void Stuck_RespawnButtonShowsForTwoSecondsEachTimeTheCarIsStuck()
         {
             Level(4, "wait 8");
             Car(0).carController.transform.rotation = Quaternion.Euler(0f, 0f, 180f);
@@ -73,7 +73,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J8_CarAccounts_ClosestFreeCarSkipsOccupiedAndDeadCars()
+        public void CarAccounts_ClosestFreeCarSkipsOccupiedAndDeadCars()
         {
             Level(9, "wait 0.1");
             CarAccounts accounts = Game.Level.carAccounts;
@@ -88,7 +88,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J8_CarAccounts_CarWithMaxHealthThenClosestSkipsOccupiedAndDeadCars()
+        public void CarAccounts_CarWithMaxHealthThenClosestSkipsOccupiedAndDeadCars()
         {
             Level(9, "wait 0.1");
             CarAccounts accounts = Game.Level.carAccounts;
@@ -105,7 +105,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J5_CarAccounts_EnemyCarModelsByLevel()
+        public void CarAccounts_EnemyCarModelsByLevel()
         {
             foreach ((int level, string models) in new[] { (1, "1"), (3, "2"), (6, "31"), (9, "412") })
             {
@@ -120,7 +120,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J8_CommonMethods_RingAndNextLocation()
+        public void CommonMethods_RingAndNextLocation()
         {
             Level(4, "wait 0.1");
             CommonMethods ring = CommonMethods.instance;
@@ -138,7 +138,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J9_CarHealth_DamageToOtherCarArmorFirstThenHealthAndWreck()
+        public void CarHealth_DamageToOtherCarArmorFirstThenHealthAndWreck()
         {
             Game.New();
             UserPrefs.unlockedCarUpgrades[0] = true;
@@ -172,7 +172,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J10_Upgrades_EngineBrakeAndHandlingLevels()
+        public void Upgrades_EngineBrakeAndHandlingLevels()
         {
             foreach ((int engine, int brake, int handling, float power, float factor, float brakePower) in new[] { (2, 3, 4, 145f, 1.5f, 15000f), (3, 4, 2, 170f, 2f, 11000f), (4, 2, 3, 220f, 1.2f, 13000f) })
             {
@@ -190,7 +190,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J9_PersonAccounts_RunOverOnFootRespawnsWhileRespawnsRemainThenFails()
+        public void PersonAccounts_RunOverOnFootRespawnsWhileRespawnsRemainThenFails()
         {
             Level(2, "wait 6");
             PersonController enemy = Game.Level.personAccounts.enemies[0].personController;
@@ -229,7 +229,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J9_OnFoot_PlayerRunOverWhileWalkingFreeDiesAndRespawns()
+        public void OnFoot_PlayerRunOverWhileWalkingFreeDiesAndRespawns()
         {
             Level(2, "wait 4");
             PersonController player = Player;
@@ -239,7 +239,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J11_PersonAccounts_GameOverOnlyWhenNoEnemyIsLeftDriving()
+        public void PersonAccounts_GameOverOnlyWhenNoEnemyIsLeftDriving()
         {
             Game.New();
             VehicleManager.vehicleArray[0].brakeCurrentUpgradeLevel = 4;
@@ -263,7 +263,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J9_BelowTheArena_CarAndPersonDie()
+        public void BelowTheArena_CarAndPersonDie()
         {
             Level(4, "wait 5");
             PersonController enemy = Game.Level.personAccounts.enemies[0].personController;

@@ -37,7 +37,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J5_LevelStart_TutorialCountdownCarsPersonsMapAndCamera()
+        public void LevelStart_TutorialCountdownCarsPersonsMapAndCamera()
         {
             Game.New();
             UserPrefs.currentVehicle = 2;
@@ -66,7 +66,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J6_OnFoot_WalkThenEnterStopGetInAndOut()
+        public void OnFoot_WalkThenEnterStopGetInAndOut()
         {
             Game.New();
             Game.StartLevel(2);
@@ -117,7 +117,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J7_Driving_TouchButtonsKeysAndRespawnWhenStuck()
+        public void Driving_TouchButtonsKeysAndRespawnWhenStuck()
         {
             Driving(4);
             Assert.True(Move("tap HUD onPressAccelerateForward true", "tap HUD onReleaseAccelerateForward").ahead > 1f);
@@ -143,7 +143,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J8_EnemyAI_GetsInAttacksBacksOffAndBailsOut()
+        public void EnemyAI_GetsInAttacksBacksOffAndBailsOut()
         {
             Game.New();
             Game.StartLevel(4);
@@ -172,7 +172,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J9_Damage_CollisionHurtsBothCarsAndWrecksAtZero()
+        public void Damage_CollisionHurtsBothCarsAndWrecksAtZero()
         {
             Driving(4);
             CarHealth mine = Car(0).carHealth, theirs = Car(1).carHealth;
@@ -197,7 +197,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J10_Armor_GuardsShownFittedAndUsedUpAndUpgradesApplied()
+        public void Armor_GuardsShownFittedAndUsedUpAndUpgradesApplied()
         {
             Game.New();
             Game.Play("wait 0.1");
@@ -218,7 +218,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J11_LevelEnd_NoEnemyDrivingCompletesLevelAfterOneSecond()
+        public void LevelEnd_NoEnemyDrivingCompletesLevelAfterOneSecond()
         {
             Driving(4);
             Game.Play("hit car0 car1 60\nwait 0.5");

@@ -33,7 +33,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J1_MainMenu_ShowsSavedCoinsAndEveryButtonGoesWhereItShould()
+        public void MainMenu_ShowsSavedCoinsAndEveryButtonGoesWhereItShould()
         {
             Game.New();
             UserPrefs.totalCoins = 750;
@@ -71,7 +71,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J2_Settings_SoundControlsAndGraphicsShowAndAreKeptAfterARestart()
+        public void Settings_SoundControlsAndGraphicsShowAndAreKeptAfterARestart()
         {
             Game.New();
             Game.Play("wait 0.1\ntap MainMenu ShowSettings\nwait 0.1");
@@ -95,7 +95,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J3_LevelSelection_PagesPanelsAndItsButtonsGoWhereTheyShould()
+        public void LevelSelection_PagesPanelsAndItsButtonsGoWhereTheyShould()
         {
             Game.New();
             UserPrefs.unlockLevelsArrays[0] = 10;
@@ -125,7 +125,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J4_Loading_LoadsTheEpisodesArenaMutedThenPlays()
+        public void Loading_LoadsTheEpisodesArenaMutedThenPlays()
         {
             string[] arenas = { "Lava Env", "Whirlpool Scene", "RoofTop Env" };
             for (int episode = 1; episode <= 3; episode++)

@@ -30,7 +30,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J12_LevelComplete_PaysTheRewardAndRetryContinueHomeGoOn()
+        public void LevelComplete_PaysTheRewardAndRetryContinueHomeGoOn()
         {
             Game.New();
             UserPrefs.totalCoins = 100;
@@ -57,7 +57,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J13_LevelCrash_ShowsPenaltiesAndReviveRetryContinueGoOn()
+        public void LevelCrash_ShowsPenaltiesAndReviveRetryContinueGoOn()
         {
             Game.New();
             Game.StartLevel(1);
@@ -85,7 +85,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J14_Pause_StopsTimeShowsSettingsAndResumeRestartExitGoOn()
+        public void Pause_StopsTimeShowsSettingsAndResumeRestartExitGoOn()
         {
             Game.New();
             Game.Play("wait 0.1\ntap MainMenu ShowSettings\nwait 0.1\ntap LevelSettings ChangeControlToTilt\ntap LevelSettings HideMenu\nwait 0.1");
@@ -113,7 +113,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J15_Store_ShowsPackagesAndAnUnpaidPurchaseKeepsTheCoins()
+        public void Store_ShowsPackagesAndAnUnpaidPurchaseKeepsTheCoins()
         {
             Game.New();
             UserPrefs.totalCoins = 1234;
@@ -135,7 +135,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J16_OutOfTime_BuysTimeOrAsksTheStoreAndHomeRestartSkipGoOn()
+        public void OutOfTime_BuysTimeOrAsksTheStoreAndHomeRestartSkipGoOn()
         {
             Game.New();
             UserPrefs.totalCoins = 200;
@@ -161,7 +161,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J17_Popups_ButtonsGoByThePreviousStateAndANewEpisodeIsNamed()
+        public void Popups_ButtonsGoByThePreviousStateAndANewEpisodeIsNamed()
         {
             Game.New();
             Game.Play("wait 0.1\nopen LevelEnjoy\nwait 0.1\ntap LevelEnjoy onClickYes");
