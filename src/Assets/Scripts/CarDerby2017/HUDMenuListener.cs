@@ -13,9 +13,6 @@ namespace CarDerby2017
         public GameObject rightSteerBtn;
         public GameObject accelerateBtn;
         public GameObject brakeBtn;
-        public HUDMenuListener()
-        {
-        }
         public void onPressAccelerateForward()
         {
             HUDMenuListener.isAccel = true;

@@ -5,9 +5,6 @@ namespace CarDerby2017
     public class MenuCarsArmorListener : MonoBehaviour
     {
         public GameObject[] guards;
-        public MenuCarsArmorListener()
-        {
-        }
         void Start()
         {
             this.UpdateArmorOnDisplay();

@@ -3,10 +3,6 @@ using UnityEngine;
 
 public class LevelFailUpgradeVehicle : MonoBehaviour
 {
-	public LevelFailUpgradeVehicle ()
-	{
-
-	}
 
 	public void YesButtonPressed ()
 	{

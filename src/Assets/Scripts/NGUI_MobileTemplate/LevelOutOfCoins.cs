@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class LevelOutOfCoins : MonoBehaviour
 {
-	public LevelOutOfCoins ()
-	{
-
-	}
 
 	void Start ()
 	{

@@ -5,12 +5,6 @@ public class NewEpisodeUnlocked : MonoBehaviour
 
 	public UILabel lblEpisodeName;
 
-	public NewEpisodeUnlocked ()
-	{
-
-
-	}
-
 	// Use this for initialization
 	void Start ()
 	{

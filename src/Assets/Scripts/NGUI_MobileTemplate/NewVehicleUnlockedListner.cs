@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class NewVehicleUnlockedListner : MonoBehaviour
 {
-	public NewVehicleUnlockedListner ()
-	{
-
-	}
 
 	// Use this for initialization
 	void Start ()

@@ -3,11 +3,6 @@ using UnityEngine;
 public class OutOfTimeEventListner : MonoBehaviour
 {
 
-	public OutOfTimeEventListner ()
-	{
-
-	}
-
 	void OnDestroy ()
 	{
 		SingeltonBase<SubMenusManager>.Instance.EnableHud ();

@@ -9,11 +9,6 @@ public class PauseMenuEventListner : MonoBehaviour
 	public GameObject steerControl;
 	public GameObject tiltControl;
 
-	public PauseMenuEventListner ()
-	{
-
-	}
-
 	void Start ()
 	{
 		SingeltonBase<SubMenusManager>.Instance.DisableHud ();
