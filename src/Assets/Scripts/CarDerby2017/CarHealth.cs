@@ -247,11 +247,11 @@ namespace CarDerby2017
             for (int i = 0; i < this.guards.Length; i++)
             {
 
-                if (UserPrefs.unlockedCarUpgrades[7 * carIndex + i])
+                if (UserPrefs.unlockedCarUpgrades[UserPrefs.UPGRADES_PER_CAR * carIndex + i])
                 {
                     this.guards[i].SetActive(true);
                     remainingArmor += 20.0f * (i + 1);
-                    UserPrefs.unlockedCarUpgrades[7 * carIndex + i] = false;
+                    UserPrefs.unlockedCarUpgrades[UserPrefs.UPGRADES_PER_CAR * carIndex + i] = false;
                 }
                 else
                 {

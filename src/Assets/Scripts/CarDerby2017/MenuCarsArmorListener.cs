@@ -18,7 +18,7 @@ namespace CarDerby2017
             for (int i = 0; i < this.guards.Length; i++)
             {
 
-                if (UserPrefs.unlockedCarUpgrades[7 * carIndex + i])
+                if (UserPrefs.unlockedCarUpgrades[UserPrefs.UPGRADES_PER_CAR * carIndex + i])
                 {
                     this.guards[i].SetActive(true);
                 }

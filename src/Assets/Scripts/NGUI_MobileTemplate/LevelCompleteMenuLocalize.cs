@@ -27,7 +27,7 @@ public class LevelCompleteMenuLocalize : MonoBehaviour
 	{
 		SingeltonBase<GameManager>.Instance.ChangeState (GameManager.SoundState.APPLAUSESOUND);
 
-		if (UserPrefs.currentLevel == 18) {
+		if (UserPrefs.currentLevel == UserPrefs.LEVELS) {
 			normalPanel.SetActive (false);
 			lastLevelpanel.SetActive (true);
 		} else {
@@ -83,11 +83,11 @@ public class LevelCompleteMenuLocalize : MonoBehaviour
 
 		if (UserPrefs.currentLevel == UserPrefs.unlockLevelsArrays [UserPrefs.currentEpisode - 1]) 
 		{
-			if (UserPrefs.unlockLevelsArrays [UserPrefs.currentEpisode - 1] + 1 <= 18) {
+			if (UserPrefs.unlockLevelsArrays [UserPrefs.currentEpisode - 1] + 1 <= UserPrefs.LEVELS) {
 				UserPrefs.unlockLevelsArrays [UserPrefs.currentEpisode - 1] = UserPrefs.unlockLevelsArrays [UserPrefs.currentEpisode - 1] + 1;
 			} else {
 
-				if (UserPrefs.currentEpisode < 3) {
+				if (UserPrefs.currentEpisode < UserPrefs.EPISODES) {
 					UserPrefs.episodeUnlockArray [UserPrefs.currentEpisode] = true;
 					UserPrefs.isNewEpisodeUnlocked = true;
 					UserPrefs.unlockedEpisodeNumber = UserPrefs.currentEpisode + 1;
@@ -97,7 +97,7 @@ public class LevelCompleteMenuLocalize : MonoBehaviour
 
 		}
 
-		if (UserPrefs.currentLevel != 18) {
+		if (UserPrefs.currentLevel != UserPrefs.LEVELS) {
 			UserPrefs.currentLevel = UserPrefs.currentLevel + 1;
 		} else {
 			if (UserPrefs.currentEpisode == 1) {

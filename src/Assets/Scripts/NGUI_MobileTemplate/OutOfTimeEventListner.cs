@@ -12,7 +12,7 @@ public class OutOfTimeEventListner : MonoBehaviour
 	void Start ()
 	{
 		SingeltonBase<SubMenusManager>.Instance.DisableHud ();
-		if (UserPrefs.currentLevel + 1 > 18) {
+		if (UserPrefs.currentLevel + 1 > UserPrefs.LEVELS) {
 			NGUITools.SetActive (this.gameObject, false);
 		}
 

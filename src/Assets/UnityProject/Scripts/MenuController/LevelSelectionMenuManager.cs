@@ -26,7 +26,7 @@ public class LevelSelectionMenuManager : MonoBehaviour
 	
 	public void RefreshStatus(){
 		
-		if(UserPrefs.unlockLevelsArrays[UserPrefs.currentEpisode-1]==18){
+		if(UserPrefs.unlockLevelsArrays[UserPrefs.currentEpisode-1]==UserPrefs.LEVELS){
 			unlockAllBtn.SetActive(false);
 		}
 		
