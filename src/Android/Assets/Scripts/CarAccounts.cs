@@ -86,10 +86,10 @@ namespace CarDerby2017
         private CarController SpawnNewCar(Transform spawnTransform, int carIndexInPrefabs, bool isPlayersCar) {
             GameObject carPrefab;
             if (isPlayersCar) {
-                carPrefab = (GameObject)Instantiate(carPrefabs[carIndexInPrefabs]);
+                carPrefab = Instantiate(carPrefabs[carIndexInPrefabs]);
             }
             else {
-                carPrefab = (GameObject)Instantiate(carPrefabsReskinned[carIndexInPrefabs]);
+                carPrefab = Instantiate(carPrefabsReskinned[carIndexInPrefabs]);
             }
             carPrefab.transform.position = spawnTransform.position;
             carPrefab.transform.rotation = spawnTransform.rotation;

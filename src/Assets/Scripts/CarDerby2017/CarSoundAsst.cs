@@ -11,11 +11,11 @@ namespace CarDerby2017
         }
         void Update()
         {
-            bool flag = !(ManagerOperations.instance.isDemoScene || ManagerOperations.instance.gamePaused);
+            bool engineSoundOn = !(ManagerOperations.instance.isDemoScene || ManagerOperations.instance.gamePaused);
 
-            flag = flag && ManagerOperations.instance.levelPlaying;
+            engineSoundOn = engineSoundOn && ManagerOperations.instance.levelPlaying;
 
-            this.vehicleControl.carSounds.IdleEngine.gameObject.transform.parent.gameObject.SetActive(flag);
+            this.vehicleControl.carSounds.IdleEngine.gameObject.transform.parent.gameObject.SetActive(engineSoundOn);
         }
     }
 }

@@ -192,7 +192,7 @@ namespace CarDerby2017 {
                     break;
                 case PersonMode.Drive:
                     carControl.ResetVehicleControllerControls ();
-                    StartCoroutine (GetOutCat ());
+                    StartCoroutine (GetOutCar ());
                     personMode = PersonMode.Busy;
                     ManagerOperations.instance.HUD.GetComponent<HUDMenuEventListner>().ToggleButtonForSit(personMode);
 
@@ -234,7 +234,7 @@ namespace CarDerby2017 {
                 if (ManagerOperations.instance.RequestCarAccountsForClosestFreeCar (transform.position) != null) {
                     carControl.StopAIMovement();
                     carControl.ResetVehicleControllerControls();
-                    StartCoroutine(GetOutCat());
+                    StartCoroutine(GetOutCar());
                     personMode = PersonMode.Busy;
                 }
             }
@@ -352,7 +352,7 @@ namespace CarDerby2017 {
         }
 
 
-        IEnumerator GetOutCat () {
+        IEnumerator GetOutCar () {
             personMesh.enabled = true;
             GetComponent<Animator> ().enabled = true;
             GetComponent<Animator> ().SetBool ("InCar", false);
