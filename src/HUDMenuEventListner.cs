@@ -503,6 +503,8 @@ public class HUDMenuEventListner : MonoBehaviour
 			if (WheelControllerGenericNew.curStatus.isWiper) {
 				WheelControllerGenericNew.curStatus.isWiper = !WheelControllerGenericNew.curStatus.isWiper;
 				target.GetComponent<EVP.VehicleVisuals>().EnableWipers(WheelControllerGenericNew.curStatus.isWiper);
+				btnwiperOn.SetActive (WheelControllerGenericNew.curStatus.isWiper);
+				btnwiperOff.SetActive (!WheelControllerGenericNew.curStatus.isWiper);
 			}
 		} else {
 			isBrakePressed = false;

@@ -53,6 +53,9 @@ namespace Tests
             Game.Play("wait 0.6");
             Assert.Equal("Seat belt fastened +10 XP", Game.Label("PlusXP"));
             Assert.Equal(1f, hud.msgPanel.alpha);
+            Game.Play("tap HUD onClickEngine");
+            Assert.Equal((false, null, true), (visuals.wipers, Game.Find("WiperOn"), Game.Find("WiperOff") != null));
+            Game.Play("tap HUD onClickEngine");
 
             Game.Play("tap HUD onClickRightIndi\ntap HUD onClickCameraButton\ntap HUD ChangeVehicle\ntap HUD onClickHazard");
             Assert.Null(Game.Find("HazardOn"));

@@ -239,13 +239,28 @@ namespace Tests
         }
 
         [Fact]
+        public void PersonAccounts_PlayerWalkingToACarThatIsWreckedIsRemoved()
+        {
+            Level(2, "wait 4\ntap HUD ToggleSitButton\nwait 0.2");
+            GameObject player = Player.gameObject;
+            int car = Array.IndexOf(Game.Level.carAccounts.cars, Player.carStatus);
+            Game.Play("hit car" + (car == 0 ? 1 : 0) + " car" + car + " 300\nwait 0.5");
+            Assert.False(Game.Level.carAccounts.cars[car].IsAlive());
+            Assert.True(player == null);
+            Game.NoErrors();
+        }
+
+        [Fact]
         public void PersonAccounts_GameOverOnlyWhenNoEnemyIsLeftDriving()
         {
             Game.New();
             VehicleManager.vehicleArray[0].brakeCurrentUpgradeLevel = 4;
             Game.StartLevel(5);
-            Game.Play("wait 10");
             PersonAccounts persons = Game.Level.personAccounts;
+            Game.Play("wait 3");
+            Assert.Null(persons.enemies[1]);
+            persons.CheckIfGameOver();
+            Game.Play("wait 7");
             Assert.All(persons.enemies, e => Assert.Equal(PersonMode.Drive, e.personController.personMode));
             int car = Array.FindIndex(Game.Level.carAccounts.cars, c => c.occupyingPersonStatus == persons.enemies[0].personController);
             Game.Play("hit car0 car" + car + " 35\nwait 1.5");

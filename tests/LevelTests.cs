@@ -214,6 +214,8 @@ namespace Tests
             Assert.Equal(145f, health.GetComponent<VehicleControl>().carSetting.carPower);
             Game.Play("wait 8");
             Assert.Equal(0.4f, Game.Find<UISprite>("ArmorFill").fillAmount, 3);
+            Game.Play("tap HUD ToggleSitButton\nwait 2");
+            Assert.Null(Game.Find("ArmorFill"));
             Game.NoErrors();
         }
 

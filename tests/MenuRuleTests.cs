@@ -157,7 +157,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Rules_OutOfTime_FiftyAndNinetySecondsCost300And500_APriceNotExceededAsksTheStore()
+        public void Rules_OutOfTime_FiftyAndNinetySecondsCost300And500_TooFewCoinsAsksTheStore()
         {
             Game.New();
             UserPrefs.totalCoins = 950;
@@ -170,10 +170,14 @@ namespace Tests
             clock = Hud.time;
             Game.Play("tap OutOfTime btnFuel75Clicked");
             Assert.Equal((150, clock - 90f), (UserPrefs.totalCoins, Hud.time));
+            Game.Play("wait 0.1\ntap GameManager ChangeState TIMEOVER\nwait 0.1");
+            clock = Hud.time;
+            Game.Play("tap OutOfTime btnFuel25Clicked");
+            Assert.Equal((0, clock - 20f), (UserPrefs.totalCoins, Hud.time));
             Game.Play("wait 0.1");
             Billing.BillingService.AnswerPaid(true);
             Game.Play("tap GameManager ChangeState TIMEOVER\nwait 0.1\ntap OutOfTime btnFuel25Clicked\nwait 0.1");
-            Assert.Equal((3150, TIMEOVER), (UserPrefs.totalCoins, Game.State));
+            Assert.Equal((3000, TIMEOVER), (UserPrefs.totalCoins, Game.State));
             Assert.NotNull(Game.Find("OutOfTime"));
         }
     }

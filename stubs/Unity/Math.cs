@@ -219,6 +219,7 @@ namespace UnityEngine
         public static int Min(int a, int b) { return a < b ? a : b; }
         public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
         public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
+        public static float DeltaAngle(float current, float target) { return ((target - current) % 360f + 540f) % 360f - 180f; }
         public static float PingPong(float t, float length) { t %= 2f * length; return t > length ? 2f * length - t : t; }
 
         public static float MoveTowards(float current, float target, float maxDelta)

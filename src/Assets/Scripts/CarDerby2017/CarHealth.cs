@@ -129,7 +129,10 @@ namespace CarDerby2017
                     this.RemoveAnyArmorAttached();
                     this.GetComponent<CarDamage>().enabled = true;
                 }
-                this.SetHealthAndArmorOnHUD();
+                if (this.isPlayer)
+                {
+                    this.SetHealthAndArmorOnHUD();
+                }
             }
             else
             {

@@ -20,7 +20,7 @@ namespace CarDerby2017
             Vector3 oldLocalEulerAngles = objectToRotate.transform.localEulerAngles;
 
             yield return null;
-            if (Mathf.Abs(oldLocalEulerAngles.x) > 20.0f || Mathf.Abs(oldLocalEulerAngles.z) > 20.0f)
+            if (Mathf.Abs(Mathf.DeltaAngle(0.0f, oldLocalEulerAngles.x)) > 20.0f || Mathf.Abs(Mathf.DeltaAngle(0.0f, oldLocalEulerAngles.z)) > 20.0f)
             {
                 Vector3 newLocalEulerAngles = new Vector3(0.0f, oldLocalEulerAngles.y, 0.0f);
 

@@ -116,7 +116,9 @@ namespace CarDerby2017 {
             if (CameraObject.instance) {
                 CameraObject.instance.InitPlayer ();
             }
-            Camera.main.GetComponent<CameraController> ().ChangeCameraType (CameraType.FollowPerson, player.transform);
+            if (!ManagerOperations.instance.isDemoScene) {
+                Camera.main.GetComponent<CameraController> ().ChangeCameraType (CameraType.FollowPerson, player.transform);
+            }
         }
 
         public void DeclareDead (PersonController personControllerScript) {
@@ -127,7 +129,7 @@ namespace CarDerby2017 {
             // Check enemies
             for (int i = 0; i < enemies.Length; i++) {
                 try {
-                    if (enemies [i].IsThisPerson (personControllerScript)) {
+                    if (enemies [i] != null && enemies [i].IsThisPerson (personControllerScript)) {
                         enemies [i].DeclareDead ();
                         CheckAnyEnemyAlive ();
                     }
@@ -138,7 +140,7 @@ namespace CarDerby2017 {
 
             // Check Player
             if (player == personControllerScript) {
-                Destroy (player);
+                Destroy (player.gameObject);
                 ManagerOperations.instance.Invoke ("LevelFail", 1f);
 
             }
@@ -147,7 +149,7 @@ namespace CarDerby2017 {
 
         void CheckAnyEnemyAlive () {
             for (int i = 0; i < enemies.Length; i++) {
-                if (enemies [i].IsAlive () && enemies [i].personController.personMode != PersonMode.FreeWalk) {
+                if (enemies [i] == null || (enemies [i].IsAlive () && enemies [i].personController.personMode != PersonMode.FreeWalk)) {
                     return;
                 }
             }

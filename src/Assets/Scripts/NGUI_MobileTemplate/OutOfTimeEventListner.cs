@@ -86,7 +86,7 @@ public class OutOfTimeEventListner : MonoBehaviour
 
 	public void purchaseFuel (int price, int fuel)
 	{
-		if (UserPrefs.totalCoins > price) {
+		if (UserPrefs.totalCoins >= price) {
 			SingeltonBase<GAManager>.Instance.LogDesignEvent ("CoinCons:LevelTimeUp:Boost:tb" +price+":Lvl#"+UserPrefs.currentLevel);
 			SingeltonBase<GameManager>.Instance.SubtractCoins (price);
 			SingeltonBase<GameManager>.Instance.AddTime (fuel);
