@@ -120,7 +120,8 @@ namespace Example
                 string[] xy = text.Split(',');
                 return new Vector2(Number(xy[0]), xy.Length > 1 ? Number(xy[1]) : 0f);
             }
-            return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+            try { return Convert.ChangeType(text, type, CultureInfo.InvariantCulture); }
+            catch (Exception e) when (e is FormatException || e is InvalidCastException || e is OverflowException) { return null; }
         }
 
         // car0, car1, ... as CarAccounts lists them; player; enemy0, enemy1, ...

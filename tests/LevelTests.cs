@@ -139,6 +139,7 @@ namespace Tests
             Assert.Null(Game.Find("Respawn"));
             Assert.Equal(Game.Find("CarSpawn1").transform.position, car.position);
             Assert.True(car.up.y > 0.99f);
+            Assert.Throws<System.ArgumentException>(() => Game.Play("tap Manager DeclareDead car0"));
             Game.NoErrors();
         }
 
