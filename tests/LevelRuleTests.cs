@@ -245,7 +245,7 @@ namespace Tests
             GameObject player = Player.gameObject;
             int car = Array.IndexOf(Game.Level.carAccounts.cars, Player.carStatus);
             Game.Play("hit car" + (car == 0 ? 1 : 0) + " car" + car + " 300\nwait 0.5");
-            Assert.False(Game.Level.carAccounts.cars[car].IsAlive());
+            Assert.False(Car(car).IsAlive());
             Assert.True(player == null);
             Game.NoErrors();
         }
